@@ -1,0 +1,58 @@
+using System;
+
+namespace AppPromotion
+{
+    /// <summary>
+    /// Static events shared by every instance; handlers fire on whatever thread calls the call
+    /// methods, which in PromotionImportClient is a worker thread, not Unity's main thread.
+    /// </summary>
+    class PromoImportManager
+    {
+        public static event Action onDataRequestFromStoreEvent;
+        public static event Action<ReleaseCheck> onNewPromoReleaseWasNotAvailableEvent;
+        public static event Action<ReleaseCheck> onNewPromoReleaseAvailableEvent;
+        public static event Action<PromotionCollection> onCatalogImportedEvent;
+        public static event Action<string> onReleaseFeedErrorEvent;
+        public static event Action<string> onCatalogFeedErrorEvent;
+
+        /// <summary>
+        /// Each call method is a no-op when nothing is subscribed, so raising an event never throws
+        /// on a null delegate.
+        /// </summary>
+        public void callDataRequestFromStore()
+        {
+            if (onDataRequestFromStoreEvent != null)
+                onDataRequestFromStoreEvent();
+        }
+
+        public void callNewPromoReleaseWasNotAvailable(ReleaseCheck lastChecked)
+        {
+            if (onNewPromoReleaseWasNotAvailableEvent != null)
+                onNewPromoReleaseWasNotAvailableEvent(lastChecked);
+        }
+
+        public void callNewPromoReleaseAvailable(ReleaseCheck importedRelease)
+        {
+            if (onNewPromoReleaseAvailableEvent != null)
+                onNewPromoReleaseAvailableEvent(importedRelease);
+        }
+
+        public void callCatalogImported(PromotionCollection importedCatalog)
+        {
+            if (onCatalogImportedEvent != null)
+                onCatalogImportedEvent(importedCatalog);
+        }
+
+        public void callReleaseFeedError(string error)
+        {
+            if (onReleaseFeedErrorEvent != null)
+                onReleaseFeedErrorEvent(error);
+        }
+
+        public void callCatalogFeedError(string error)
+        {
+            if (onCatalogFeedErrorEvent != null)
+                onCatalogFeedErrorEvent(error);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class BuildFactory : MonoBehaviour {	
+
+	void Start () {
+		// Touches the Factory singleton at start so it is created, and logs its version.
+		float retVal = Singleton<Quixo.Model.Factory>.Instance.VersionInfo;
+		Debug.Log(string.Format("Factory Version = {0}",retVal.ToString()));
+	}
+}

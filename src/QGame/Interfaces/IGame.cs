@@ -1,0 +1,10 @@
+namespace QGame.Interfaces
+{
+	/// <summary>
+	/// Entry point that runs one game.
+	/// </summary>
+	public interface IGame
+	{
+		void Play ();
+	}
+}
