@@ -1591,6 +1591,7 @@ namespace Quixo.Controller
     {
       if (me)
       {
+        Prime31.PlayGameServices.loadCurrentPlayerLeaderboardScore(leaderboardId);
       }
     }
 

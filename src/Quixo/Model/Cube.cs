@@ -1,5 +1,5 @@
 using System;
-using QGame;
+using Const = QGame.Const;
 
 namespace Quixo.Model
 {
