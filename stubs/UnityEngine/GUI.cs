@@ -2,14 +2,10 @@
 // here). Nothing is drawn: each OnGUI pass records its controls, and host/ prints them and presses
 // a button on the next pass.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
-    public enum TextAnchor
-    {
-        UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
-    }
+    public enum TextAnchor { UpperLeft, UpperCenter }
 
     public class GUIContent
     {
@@ -149,7 +145,5 @@ namespace UnityEngine
         }
 
         public static void EndScrollView() { depth--; }
-
-        internal static bool HasButton(string caption) { return controls.Any(c => c.kind == "button" && c.text == caption); }
     }
 }

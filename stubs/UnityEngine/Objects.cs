@@ -55,8 +55,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool inScene)
@@ -82,7 +80,7 @@ namespace UnityEngine
 
         public Component AddComponent(string className)
         {
-            Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+            Type type = typeof(Component).Assembly.GetTypes()
                 .FirstOrDefault(t => t.Name == className && typeof(Component).IsAssignableFrom(t));
             return type == null ? null : AddComponent(type);
         }
@@ -147,7 +145,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public Renderer renderer { get { return gameObject.renderer; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+        public string tag { get { return gameObject.tag; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -328,11 +326,7 @@ namespace UnityEngine
         public Vector3[] normals = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
 
-        public int subMeshCount
-        {
-            get { return submeshes.Count; }
-            set { while (submeshes.Count < value) submeshes.Add(new int[0]); submeshes.RemoveRange(value, submeshes.Count - value); }
-        }
+        public int subMeshCount { get { return submeshes.Count; } }
 
         /// <summary>All submeshes' triangles; setting it leaves one submesh.</summary>
         public int[] triangles
@@ -342,8 +336,6 @@ namespace UnityEngine
         }
 
         public int[] GetTriangles(int submesh) { return submeshes[submesh]; }
-
-        public void SetTriangles(int[] triangles, int submesh) { submeshes[submesh] = triangles; }
     }
 
     public class MeshFilter : Component
