@@ -11,7 +11,7 @@ namespace CubeGame.Tests
     /// More Games as a user starts it: host/ in its own process on a fresh data folder, reaching the
     /// promotion-server stand-in through the http_proxy setting.
     /// </summary>
-    public class PromotionTests
+    public class PromotionTests : IDisposable
     {
         readonly string data = Path.Combine(Path.GetTempPath(), "cubegame-promo-" + Guid.NewGuid().ToString("N"));
         readonly PromoServer server = new PromoServer(0);
@@ -20,6 +20,11 @@ namespace CubeGame.Tests
         {
             Directory.CreateDirectory(data);
             _ = server.Serve();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(data, true);
         }
 
         string runHost(params string[] commands)
