@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
@@ -255,9 +254,7 @@ namespace CubeGame.Host
                 return;
             try
             {
-                object result = method.Invoke(script, null);
-                if (result is IEnumerator routine)
-                    script.StartCoroutine(routine);
+                method.Invoke(script, null);
             }
             catch (TargetInvocationException e)
             {
