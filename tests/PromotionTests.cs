@@ -53,12 +53,12 @@ namespace CubeGame.Tests
         [Fact]
         public void MoreGamesShowsTheServersAppsWithIconsAndCachesThem()
         {
-            string shown = runHost("click More Games", "wait 40", "click Cube Memory");
-            Assert.Contains("button \"Cube Sudoku\"", shown);
+            string shown = runHost("click More Games", "wait 40", "click Example App Two");
+            Assert.Contains("button \"Example App One\"", shown);
             Assert.Contains("texture 32x32", shown);
             Assert.Contains("texture 48x48", shown);
-            Assert.Contains("[open url] market://details?id=example.talvevia.cubememory", shown);
-            Assert.Contains("<Title>Cube Memory</Title>", File.ReadAllText(Path.Combine(data, "catalog.xml")));
+            Assert.Contains("[open url] market://details?id=example.talvevia.app2", shown);
+            Assert.Contains("<Title>Example App Two</Title>", File.ReadAllText(Path.Combine(data, "catalog.xml")));
         }
 
         [Fact]
@@ -75,7 +75,7 @@ namespace CubeGame.Tests
             string shown = runHost("click More Games", "wait 40");
             Assert.Contains("button \"Cached App\"", shown);
             Assert.Contains("texture 256x256", shown);
-            Assert.DoesNotContain("Cube Sudoku", shown);
+            Assert.DoesNotContain("Example App One", shown);
         }
 
         void write<T>(T value, string file)
