@@ -51,6 +51,31 @@ namespace CubeGame.Tests
         }
 
         [Fact]
+        public void ACopiedBoardOrRateStaysApartEqualBoardsHashAlikeAndContinueClearsAWin()
+        {
+            CubeBoard board = new CubeBoard();
+            board.AddNextPosition(A(0, 2, 0));
+            PlayBoards copy = board.CopyPlayBoards();
+            Assert.Equal(board.Desks, copy);
+            Assert.Contains(copy, new HashSet<PlayBoards> { board.Desks });
+            Assert.Contains(copy.getPlayBoardForLayer(0), new HashSet<PlayBoard> { board.Desks.getPlayBoardForLayer(0) });
+            copy.setMarkToBoards(0, 2, 1, (byte)PlayerId.PLAYER_B);
+            Assert.Equal(PlayerId.PLAYER_NONE, board.MarkOnPoz(0, 2, 1));
+
+            PlayerRate single = board.Rate(PlayerId.PLAYER_A);
+            board.AddNextPosition(A(0, 2, 1));
+            Assert.NotEqual(0, board.Rate(PlayerId.PLAYER_A).RateForEntiteWithSize(2));
+            Assert.Equal(0, single.RateForEntiteWithSize(2));
+
+            for (int col = 2; col < 5; col++)
+                board.AddNextPosition(A(0, 2, col));
+            Assert.True(board.IsFinished());
+            board.Continue();
+            Assert.False(board.IsFinished());
+            Assert.Equal(0, board.GetWinnerPositions().Count);
+        }
+
+        [Fact]
         public void RuleRefusesATakenCellACornerAndCellsOfANeighbouringFace()
         {
             CubeBoard board = new CubeBoard();

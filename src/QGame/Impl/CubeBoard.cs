@@ -73,6 +73,7 @@ namespace QGame.Impl
 		public virtual void Continue() 
 		{
 			this.desks.Reset();
+			resetRates();
 		}
 
 		public virtual bool AddNextPosition(PlayerPosition pos_)
@@ -387,6 +388,7 @@ namespace QGame.Impl
 							}
 							}
 						}
+						else continue;
 					}
 					else  {
 						if(!this.ruler.IsValidUsedPosition(new PlayerPosition(layer_,r,(i-neig_size),PlayerId.PLAYER_NONE))) {
@@ -432,7 +434,7 @@ namespace QGame.Impl
 					// A run reaching five always counts once whatever size_ is; with count_wins_
 					// its cells are copied to winnerMarks.
 					if(rule_cnt >= 5) {
-						entite_cnt++;
+						if(rule_cnt == 5) entite_cnt++;
 						if(count_wins_ ) {
 							for(int j = 0; j < wins.Count; j++) 
 								this.winnerMarks.AddPosition(wins.PosAt(j));
@@ -574,7 +576,7 @@ namespace QGame.Impl
 						until_end = false;
 				
 					if(rule_cnt >= 5) {
-						entite_cnt++;
+						if(rule_cnt == 5) entite_cnt++;
 						if(count_wins_ ) {
 							for(int j = 0; j < wins.Count; j++) 
 								this.winnerMarks.AddPosition(wins.PosAt(j));

@@ -109,13 +109,13 @@ namespace QGame.Impl
 		}
 		
 		/// <summary>
-		/// Scores 4 for each face whose cell [3,3] is held by id_, at most 24.
+		/// Scores 4 for each face whose centre cell [2,2] is held by id_, at most 24.
 		/// </summary>
 		public int WeightCentralCube(PlayerId id_,PlayBoards boards_) 
 		{
 			byte player_id_ = (byte)id_;
-			int x_centr = 3;
-			int y_centr = 3;
+			int x_centr = 2;
+			int y_centr = 2;
 			int bonity = 0;
 			
 			for(int l = 0; l < 6; l++) {

@@ -73,7 +73,7 @@ namespace QGame.Impl
 		
 		public override int GetHashCode()
 		{
-			return layout.GetHashCode();
+			return Node.GetHashCode();
 		}
 		#endregion
         

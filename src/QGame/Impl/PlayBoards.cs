@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 
 using QGame.Const;
@@ -28,9 +29,8 @@ namespace QGame.Impl
 		public PlayBoards(PlayBoards b_)
 		{
             active_layer = b_.active_layer;
-            // Array.Clone copies the references to the PlayBoard objects, so this copy and its
-            // source hold the same face objects.
-            boards = (b_.boards.Clone()) as PlayBoard[];
+            // Each face is cloned, so this copy's cells can change without affecting the source.
+            boards = Array.ConvertAll(b_.boards, b => b.Clone() as PlayBoard);
 		}
 
         public virtual object Clone()
@@ -71,7 +71,7 @@ namespace QGame.Impl
 		{
 			return layer_max
 				^ active_layer
-				^ boards.GetHashCode();
+				^ boards.Aggregate(0, (h, b) => h * 31 + b.GetHashCode());
 		}
 		#endregion
         

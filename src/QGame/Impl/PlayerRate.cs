@@ -47,7 +47,7 @@ namespace QGame.Impl
             results = new List<BoardEntite>();
             foreach (PlayerRate.BoardEntite boardEntite in b_.results)
             {
-                this.results.Add(boardEntite);
+                this.results.Add(new BoardEntite { Size = boardEntite.Size, Counted = boardEntite.Counted });
             }
         }
 
@@ -76,14 +76,14 @@ namespace QGame.Impl
             return (this.id == that_.id)
                 && (this.entite_max_size == that_.entite_max_size)
                 && (this.mark_count == that_.mark_count)
-                && (this.results.Equals(that_.results));
+                && (this.results.SequenceEqual(that_.results));
         }
 
         // override GetHashCode
         public override int GetHashCode()
         {
             return (int)this.id ^ this.entite_max_size
-                ^ this.mark_count ^ this.results.GetHashCode();
+                ^ this.mark_count ^ this.results.Aggregate(0, (h, e) => h * 31 + e.GetHashCode());
         }
 
         // IComparable
@@ -171,7 +171,7 @@ namespace QGame.Impl
                 int returnetValue = 0;
                 // Any entite of the maximum size yields a fixed 10000 and skips the positional
                 // sum.
-                if (this.results[this.entite_max_size - 1].Counted > 0)
+                if (this.entite_max_size > 0 && this.results[this.entite_max_size - 1].Counted > 0)
                 {
                     return 10000;
                 }
