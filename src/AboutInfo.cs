@@ -70,7 +70,8 @@ public class AboutInfo : MonoBehaviour {
         }
 
         if (fingersCount == 0) {
-            resetDraggedPane();
+            // Not on the frame the finger lifts: OnGUI still has to ignore that release over a tile.
+            if (oldFingerCount == 0) resetDraggedPane();
 
             if (inertialScrollVelocity != 0) {
                 inertialMoveOfScrollList();

@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
+using AppPromotion;
 using Quixo.Model;
+using UnityEngine;
 using Xunit;
 
 namespace CubeGame.Tests
@@ -22,6 +25,32 @@ namespace CubeGame.Tests
             Assert.Contains("== MainMenu", Do("click Back"));
             Do("click Exit");
             Assert.True(Host.HasQuit);
+        }
+
+        [Fact]
+        public void ADragOfTheAppListLiftedOverATileOpensNothingButATapThereDoes()
+        {
+            string icon = Convert.ToBase64String(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources/IXSAVEX/ManualImages/manImg_1.png")));
+            PromotionCollection catalog = new PromotionCollection();
+            for (int i = 1; i <= 6; i++)
+                catalog.Apps.Add(new AppPromo(i, "example.app" + i, "App " + i, icon, "app.png", icon.Length));
+            new PromoDataStoreNotification().callCatalogIsAvailable(catalog);
+            Do("click More Games");
+            WaitFor("button \"App 6\"");
+
+            // One finger drags the list to the left and lifts over a tile; that release is no tap.
+            for (int frame = 0; frame <= 11; frame++)
+            {
+                TouchPhase phase = frame == 0 ? TouchPhase.Began : frame == 11 ? TouchPhase.Ended : TouchPhase.Moved;
+                Vector2 delta = new Vector2(phase == TouchPhase.Moved ? -30 : 0, 0);
+                Input.touchList = new[] { new Touch { phase = phase, position = new Vector2(640, 300), deltaPosition = delta, deltaTime = Time.deltaTime } };
+                GUI.pressCaption = phase == TouchPhase.Ended ? "App 2" : null;
+                Host.Frame();
+            }
+            Input.touchList = new Touch[0];
+            Assert.DoesNotContain("[open url]", Printed.ToString());
+            Do("wait 1", "click App 2");
+            Assert.Contains("[open url] market://details?id=example.app2", Printed.ToString());
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace AppPromotion
         {
             if (onCatalogIsAvailableEvent != null)
             {
-                onCatalogIsAvailableEvent(catalog);
+                onCatalogIsAvailableEvent?.Invoke(catalog);
             }
         }
 

@@ -17,42 +17,42 @@ namespace AppPromotion
 
         /// <summary>
         /// Each call method is a no-op when nothing is subscribed, so raising an event never throws
-        /// on a null delegate.
+        /// on a null delegate, even when the last listener leaves on another thread meanwhile.
         /// </summary>
         public void callDataRequestFromStore()
         {
             if (onDataRequestFromStoreEvent != null)
-                onDataRequestFromStoreEvent();
+                onDataRequestFromStoreEvent?.Invoke();
         }
 
         public void callNewPromoReleaseWasNotAvailable(ReleaseCheck lastChecked)
         {
             if (onNewPromoReleaseWasNotAvailableEvent != null)
-                onNewPromoReleaseWasNotAvailableEvent(lastChecked);
+                onNewPromoReleaseWasNotAvailableEvent?.Invoke(lastChecked);
         }
 
         public void callNewPromoReleaseAvailable(ReleaseCheck importedRelease)
         {
             if (onNewPromoReleaseAvailableEvent != null)
-                onNewPromoReleaseAvailableEvent(importedRelease);
+                onNewPromoReleaseAvailableEvent?.Invoke(importedRelease);
         }
 
         public void callCatalogImported(PromotionCollection importedCatalog)
         {
             if (onCatalogImportedEvent != null)
-                onCatalogImportedEvent(importedCatalog);
+                onCatalogImportedEvent?.Invoke(importedCatalog);
         }
 
         public void callReleaseFeedError(string error)
         {
             if (onReleaseFeedErrorEvent != null)
-                onReleaseFeedErrorEvent(error);
+                onReleaseFeedErrorEvent?.Invoke(error);
         }
 
         public void callCatalogFeedError(string error)
         {
             if (onCatalogFeedErrorEvent != null)
-                onCatalogFeedErrorEvent(error);
+                onCatalogFeedErrorEvent?.Invoke(error);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace AppPromotion
 {
     /// <summary>
     /// Caches release and catalog as XML under persistentDataPath. Saves and catalog loads run on
-    /// new threads without locking, so two quick saves can race on the same file.
+    /// new threads, and take turns on the files.
     /// </summary>
     public class PromotionDataStore
     {
@@ -16,6 +16,7 @@ namespace AppPromotion
         private ReleaseCheck release;
         private PromotionCollection catalog;
         private PromoDataStoreNotification notification = new PromoDataStoreNotification();
+        private static readonly object fileLock = new object();
 
         public PromotionDataStore()
         {}
@@ -28,7 +29,7 @@ namespace AppPromotion
         {
             if (release != null)
             {
-                try
+                lock (fileLock) try
                 {
                     var serializer = new XmlSerializer(typeof(ReleaseCheck));
                     using (var stream = new FileStream(dataPathReleaseNum, FileMode.Create))
@@ -45,7 +46,7 @@ namespace AppPromotion
         {
             if (catalog != null)
             {
-                try
+                lock (fileLock) try
                 {
                     var serializer = new XmlSerializer(typeof(PromotionCollection));
                     using (var stream = new FileStream(dataPathAppCatalog, FileMode.Create))
@@ -90,7 +91,7 @@ namespace AppPromotion
         /// </summary>
         private PromotionCollection loadAppCatalog()
         {
-            try
+            lock (fileLock) try
             {
                 if (File.Exists(dataPathAppCatalog))
                 {
