@@ -104,14 +104,17 @@ namespace CubeGame.Tests
             for (int move = 0; move < 4; move++)
             {
                 PlayerPosition mine = A(2, move, 2);
-                game.PlayWithPosition(mine);
+                bool placed = game.PlayWithPosition(mine);
                 mirror.AddNextPosition(mine);
+                // A stone placed passes the turn to the robot; a taken cell keeps it.
+                Assert.Equal(placed ? game.Robot : game.Player, game.NextOnStep());
                 game.RobotMove();
                 PlayerPosition answer = game.GetRobotStep();
                 Assert.Equal(game.Robot, answer.Mark);
                 Assert.True(rule.IsValidPosition(answer), answer.ToString());
                 game.PlayWithPosition(answer);
                 mirror.AddNextPosition(answer);
+                Assert.Equal(game.Player, game.NextOnStep());
             }
 
             IRobotAppl robot = RobotFactory.CreateRobot(LevelAI.AI_BEGINNER);

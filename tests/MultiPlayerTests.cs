@@ -74,6 +74,15 @@ namespace CubeGame.Tests
         }
 
         [Fact]
+        public void BackBeforeTheRivalConfirmsTheStartLeavesTheDuel()
+        {
+            connectRival();
+            Do("click Start Duel");
+            Assert.Contains("== MainMenu", Do("click Back"));
+            Assert.DoesNotContain("[exception]", Printed.ToString());
+        }
+
+        [Fact]
         public void MovesGoOutAndComeInAndAWonCubeCountsOnTheLeaderboard()
         {
             startAsFirstMover();

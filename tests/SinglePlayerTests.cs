@@ -1,5 +1,9 @@
 using System;
+using System.Globalization;
+using System.IO;
+using Quixo.Controller;
 using Quixo.Model;
+using UnityEngine;
 using Xunit;
 
 namespace CubeGame.Tests
@@ -88,6 +92,49 @@ namespace CubeGame.Tests
             Do("click DOWN");
             Assert.Contains("Level: 1 as Beginner", Screen);
             PlayerXmlWith("<CurrentLevel>1</CurrentLevel>");
+
+            Do("click UP");
+            GameObject.Find("Main Camera").GetComponent<GameControllerSinglePlayer>().resetGame();
+            Assert.Contains("Level: 1 as Beginner", Do("wait 0.1"));
+        }
+
+        [Fact]
+        public void ALevelChangeWhileTheWizardThinksStartsTheCubeAsANewGameDoes()
+        {
+            Player.CurrentLevel = 4;
+            startGame();
+            tap(1, 3, 2);
+            WaitFor("Turn: You");
+            string fresh = Faces();
+            Do("click Back");
+
+            Player.CurrentLevel = 5;
+            startGame();
+            Do("tap 1 3 3", "click DOWN", "wait 3");
+            tap(1, 3, 2);
+            WaitFor("Turn: You");
+            Assert.Equal(fresh, Faces());
+        }
+
+        [Fact]
+        public void APlayerXmlWrittenMonthFirstIsReadInADayFirstCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                File.WriteAllText(Path.Combine(DataDir, "player.xml"), "<PlayerData><CurrentLevel>3</CurrentLevel><When>7/13/2015</When><RecordLevel>2</RecordLevel>"
+                    + "<IsRecRegistered>true</IsRecRegistered><Valid>1/1/2000</Valid><Score><Win>4</Win><Lost>1</Lost></Score></PlayerData>");
+                typeof(PlayerDataStore).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                startGame();
+                Assert.Contains("Level: 3", Screen);
+                Do("click " + ButtonNumber(""));
+                Assert.Contains("YOUR RECORD / Date: 7/13/2015 / Level: Intermediate", Screen);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -220,10 +220,14 @@ namespace Quixo.Controller
       // scene reloads. Otherwise this instance would still receive events after it is destroyed.
       OnDisable();
       chat.Disable();
-      qController.removeCubbies();
-      qController.removeColliders();
+      // Back pressed before the rival's confirmation created the game leaves no cube to remove.
+      if (qController != null)
+      {
+        qController.removeCubbies();
+        qController.removeColliders();
 
-      UnityEngine.Object.Destroy(qController.getCubeObject());
+        UnityEngine.Object.Destroy(qController.getCubeObject());
+      }
       qController = null;
 
       InGameGuiMultiPlayer guiController = this.GetComponent<InGameGuiMultiPlayer>();
@@ -314,11 +318,11 @@ namespace Quixo.Controller
         if (invitationsCnt > 0) {
             if(invitationsCnt < 10)
                 buttonLabel += " .." + invitationsCnt.ToString();
-            // Counts are capped at 999 in invitationReceived. Which suffix applies depends on
-            // these bounds.
-            if(invitationsCnt > 10) 
+            // Counts are capped at 999 in invitationReceived, so the suffix is always three
+            // characters wide.
+            if(invitationsCnt >= 10 && invitationsCnt < 100) 
               buttonLabel += " ." + invitationsCnt.ToString();
-            if (invitationsCnt > 100) 
+            if (invitationsCnt >= 100) 
               buttonLabel += " " + invitationsCnt.ToString();
         }
 
@@ -482,6 +486,7 @@ namespace Quixo.Controller
 
     private void playerAuthenticationFailed(string error)
     {
+      authenticationInProgress = false;
     }
 
     private void scoresForPlayerIdLoaded(Prime31.GPGScore score)

@@ -503,6 +503,10 @@ namespace Quixo.Controller {
 			qController.removeCubbies(); // Remove current cube in air position for initialize map of faces.
 			qController.removeGreenMark(); // Remove previous selected cube position mark.
 			qController.removeRedMark(); // Remove previous AI selected cube position mark.
+			if(secThread != null) { // A robot move still computed for the old game ends before the game is set up again.
+				secThread.Join();
+			}
+			secThread = null;
 			
 			if (isLevelChanged) {
 				if(qController.getCurrentPlayer().playerId != QGame.Const.PlayerId.PLAYER_A) {
@@ -794,6 +798,7 @@ namespace Quixo.Controller {
 		}
 		
 		void updatePlayerLevel(LevelAI plLev) {
+			this.level = plLev;
 			playerStore.savePlayerLevel(plLev);
 		}
 		

@@ -50,7 +50,10 @@ namespace Quixo.Model {
 		
 		public virtual bool PlayWithPosition(PlayerPosition next_) {
 			this.last_step = next_;
-			return board.AddNextPosition(next_);
+			if (!board.AddNextPosition(next_))
+				return false;
+			this.next_player = PlayerPosition.OppositePlayer(next_.Mark);
+			return true;
 		}
 		
 		public virtual PlayerId NextToGo() {

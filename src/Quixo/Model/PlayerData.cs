@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Quixo.Model
@@ -36,7 +37,7 @@ namespace Quixo.Model
 								return false;
 						}
 						DateTime date;
-						if (!DateTime.TryParse (When, out date)) {
+						if (!DateTime.TryParse (When, CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) {
 								return false;
 						}
 						if (RecordLevel < 0 || RecordLevel > 5) {

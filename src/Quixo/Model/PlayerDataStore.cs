@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.IO; 
 using System.Xml.Serialization;
 using System.Threading;
@@ -17,6 +18,7 @@ namespace Quixo.Model
 	{
 		string dataPath = Path.Combine(Application.persistentDataPath, "player.xml");
 		static PlayerData data = null;
+		static readonly object saveLock = new object();
 
 
 
@@ -25,13 +27,13 @@ namespace Quixo.Model
 		}
 		
 		/// <summary>
-		/// Runs on a fresh thread per save call, so overlapping saves can write the file at the
-		/// same time; any I/O or serialization error is swallowed.
+		/// Runs on a fresh thread per save call; overlapping saves wait for each other, so each
+		/// writes the whole file in turn. Any I/O or serialization error is swallowed.
 		/// </summary>
 		private void save() 
 		{
 			if(PlayerDataStore.data != null) {
-				try {
+				lock(saveLock) try {
 					XmlSerializer dataSerializer = new XmlSerializer(typeof(PlayerData));
 					// FileMode.Create truncates an existing file, so a failed serialize can leave
 					// it partial; load then falls back to defaults.
@@ -158,14 +160,13 @@ namespace Quixo.Model
 		}
 		
 		/// <summary>
-		/// DateTime.Parse reads the When text under the current culture, while TimeToText writes
-		/// month/day/year; a culture expecting another order can misread or throw.
+		/// The When text is read month/day/year, as TimeToText writes it, whatever the culture.
 		/// </summary>
 		public PlayerRecord getRecord()
 		{
 			checkPlayerData();
 			return new PlayerRecord {
-				when = DateTime.Parse(PlayerDataStore.data.When),
+				when = DateTime.Parse(PlayerDataStore.data.When, CultureInfo.InvariantCulture),
 				level = (LevelAI)PlayerDataStore.data.RecordLevel,
 				is_registered = PlayerDataStore.data.IsRecRegistered
 			};
