@@ -21,38 +21,32 @@ namespace AppPromotion
         /// </summary>
         public void callDataRequestFromStore()
         {
-            if (onDataRequestFromStoreEvent != null)
-                onDataRequestFromStoreEvent?.Invoke();
+            onDataRequestFromStoreEvent?.Invoke();
         }
 
         public void callNewPromoReleaseWasNotAvailable(ReleaseCheck lastChecked)
         {
-            if (onNewPromoReleaseWasNotAvailableEvent != null)
-                onNewPromoReleaseWasNotAvailableEvent?.Invoke(lastChecked);
+            onNewPromoReleaseWasNotAvailableEvent?.Invoke(lastChecked);
         }
 
         public void callNewPromoReleaseAvailable(ReleaseCheck importedRelease)
         {
-            if (onNewPromoReleaseAvailableEvent != null)
-                onNewPromoReleaseAvailableEvent?.Invoke(importedRelease);
+            onNewPromoReleaseAvailableEvent?.Invoke(importedRelease);
         }
 
         public void callCatalogImported(PromotionCollection importedCatalog)
         {
-            if (onCatalogImportedEvent != null)
-                onCatalogImportedEvent?.Invoke(importedCatalog);
+            onCatalogImportedEvent?.Invoke(importedCatalog);
         }
 
         public void callReleaseFeedError(string error)
         {
-            if (onReleaseFeedErrorEvent != null)
-                onReleaseFeedErrorEvent?.Invoke(error);
+            onReleaseFeedErrorEvent?.Invoke(error);
         }
 
         public void callCatalogFeedError(string error)
         {
-            if (onCatalogFeedErrorEvent != null)
-                onCatalogFeedErrorEvent?.Invoke(error);
+            onCatalogFeedErrorEvent?.Invoke(error);
         }
     }
 }
