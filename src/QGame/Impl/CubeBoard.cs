@@ -110,7 +110,7 @@ namespace QGame.Impl
 				 this.is_rated_win = true;
 			}
 			// Finished when 90 marks are placed or either player has a line of five or more.
-			return (GetBothPlayerIdsCount() == 90) || (this.rate_player_A.RateForEntiteWithSize(size)  > 0) || (this.rate_player_B.RateForEntiteWithSize(size) > 0) ;
+			return (GetBothPlayerIdsCount() == (int)GameConst.MAX_STONES_CNT) || (this.rate_player_A.RateForEntiteWithSize(size)  > 0) || (this.rate_player_B.RateForEntiteWithSize(size) > 0) ;
 		}
 
 		public virtual bool IsPlayerWinner(PlayerId id_) 
@@ -134,7 +134,7 @@ namespace QGame.Impl
 			int size = 5;
 			 this.rate_player_A.SetEntites(size,this.countAiWinEntites(PlayerId.PLAYER_A,this.desks));
 			 this.rate_player_B.SetEntites(size,this.countAiWinEntites(PlayerId.PLAYER_B,this.desks));
-			 return (GetBothPlayerIdsCount() == 90) || (this.rate_player_A.RateForEntiteWithSize(size)  > 0) || (this.rate_player_B.RateForEntiteWithSize(size) > 0) ;
+			 return (GetBothPlayerIdsCount() == (int)GameConst.MAX_STONES_CNT) || (this.rate_player_A.RateForEntiteWithSize(size)  > 0) || (this.rate_player_B.RateForEntiteWithSize(size) > 0) ;
 		}
 
 		public virtual bool IsAiPlayerWinner(PlayerId id_) 
@@ -204,10 +204,10 @@ namespace QGame.Impl
 		public virtual PlayBoards Desks { get { return this.desks; } }
 
 		//! 3D row size
-		public virtual int RowSize { get { return 5; } }
+		public virtual int RowSize { get { return PlayBoard.row_max; } }
 
 		//! 3D col size
-		public virtual int ColSize { get { return 5; } }
+		public virtual int ColSize { get { return PlayBoard.col_max; } }
 
 		//! Get the nodes`s of boards
 		public virtual long[] Nodes { get { return desks.getNodes(); } set { desks.setNodes(value); } }
@@ -268,11 +268,11 @@ namespace QGame.Impl
 		{
 			int entite_cnt = 0;
 			
-			for(int i = 0 ; i < 6 ; i++) {
+			for(int i = 0 ; i < PlayBoards.layer_max ; i++) {
 				entite_cnt += this.countRowEntites(id_,size_,boards_,i,count_wins_);
 			}
 			
-			for(int i = 0 ; i < 6 ; i++) {
+			for(int i = 0 ; i < PlayBoards.layer_max ; i++) {
 				entite_cnt += this.countColumnEntites(id_,size_,boards_,i,count_wins_);
 			}
 			return entite_cnt;
@@ -284,11 +284,11 @@ namespace QGame.Impl
 			int entite_cnt = 0;
 			int size_ = this.rate_player_A.EntiteMaxSize;
 			
-			for(int i = 0 ; i < 6 ; i++) {
+			for(int i = 0 ; i < PlayBoards.layer_max ; i++) {
 				entite_cnt += this.countRowEntites(id_,size_,boards_,i,true);
 			}
 			
-			for(int i = 0 ; i < 6 ; i++) {
+			for(int i = 0 ; i < PlayBoards.layer_max ; i++) {
 				entite_cnt += this.countColumnEntites(id_,size_,boards_,i,true);
 			}
 			return entite_cnt;
@@ -299,11 +299,11 @@ namespace QGame.Impl
 			int entite_cnt = 0;
 			int size_ = this.rate_player_A.EntiteMaxSize;
 			
-			for(int i = 0 ; i < 6 ; i++) {
+			for(int i = 0 ; i < PlayBoards.layer_max ; i++) {
 				entite_cnt += this.countRowEntites(id_,size_,boards_,i,false);
 			}
 			
-			for(int i = 0 ; i < 6 ; i++) {
+			for(int i = 0 ; i < PlayBoards.layer_max ; i++) {
 				entite_cnt += this.countColumnEntites(id_,size_,boards_,i,false);
 			}
 			return entite_cnt;

@@ -108,11 +108,11 @@ namespace QGame.Impl
 		{
 			if(this.board.IsAiFinished()) {
 					if (this.board.IsAiPlayerWinner(this.id))
-						return 10000;
+						return (int)GameConst.RATE_INF;
 					if (this.board.IsAiPlayerWinner(PlayerPosition.OppositePlayer(this.id)))
-						return -10000;
+						return -(int)GameConst.RATE_INF;
 					if (this.board.IsAiDeuce())
-						return 0;
+						return (int)GameConst.RATE_DRAW;
 			} 
 			// A finished board that is none of win, loss or draw falls through to evaluation or
 			// further search.
@@ -190,7 +190,7 @@ namespace QGame.Impl
 		
         protected  bool touchedToWin(int score_) 
         {
-             	return score_ >= 10000;
+             	return score_ >= (int)GameConst.RATE_INF;
         } 
 		
 		protected void resetAdaptableFactor()

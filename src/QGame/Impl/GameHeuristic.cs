@@ -32,7 +32,7 @@ namespace QGame.Impl
 
 		public int WeightSimpleCubes(PlayerId id_,int cubes_cnt_) 
 		{
-			return 10*cubes_cnt_;
+			return (int)GameConst.WEIGHT_CUBE_MULTIPLIER*cubes_cnt_;
 		}
 		
 		/// <summary>
@@ -47,7 +47,7 @@ namespace QGame.Impl
 			int x_corner = 4; 
 			int bonity = 0;
 			
-			for(int l = 0; l < 6; l++) {
+			for(int l = 0; l < PlayBoards.layer_max; l++) {
 				PlayBoard brd = boards_.getPlayBoardForLayer(l);
 				if(brd[0,0] == player_id_) {
 					int corner = brd[0,1] == enemy_id_ ? 1 : 0;
@@ -92,13 +92,13 @@ namespace QGame.Impl
 			int y_centr = 3;
 			int bonity = 0;
 			
-			for(int l = 0; l < 6; l++) {
+			for(int l = 0; l < PlayBoards.layer_max; l++) {
 				PlayBoard brd = boards_.getPlayBoardForLayer(l);
 				for(int r = x_centr-1; r < x_centr+1; r++) {
 					for(int d = y_centr-1; d < y_centr+1; d++) {
 						if(brd[r,d] == player_id_) {
 							if(r == x_centr && d == y_centr)
-								bonity+=4;
+								bonity+=(int)GameConst.WEIGHT_CENTRAL_CUBE;
 							else
 								bonity++;
 						}
@@ -118,9 +118,9 @@ namespace QGame.Impl
 			int y_centr = 2;
 			int bonity = 0;
 			
-			for(int l = 0; l < 6; l++) {
+			for(int l = 0; l < PlayBoards.layer_max; l++) {
 				PlayBoard brd = boards_.getPlayBoardForLayer(l);
-				bonity += brd[x_centr,y_centr] ==  player_id_ ? 4 : 0;
+				bonity += brd[x_centr,y_centr] ==  player_id_ ? (int)GameConst.WEIGHT_CENTRAL_CUBE : 0;
 			}
 			return bonity;
 		}

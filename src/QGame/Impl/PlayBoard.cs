@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using QGame.Const;
 
 
 namespace QGame.Impl
@@ -87,7 +88,7 @@ namespace QGame.Impl
 			{
 				for (int j = 0; j < col_max; j++ )
 				{
-					layout[i,j] = 32; 
+					layout[i,j] = (byte)PlayerId.PLAYER_NONE; 
 				}
 			}
 		}
@@ -132,7 +133,7 @@ namespace QGame.Impl
                     for (int j = col_max - 1; j >= 0; j--)
                     {
                         bTmp = (byte)(qNode & 3);
-                        layout[i, j] = (bTmp != 0) ? (byte)(96 | bTmp) : (byte)32;
+                        layout[i, j] = (bTmp != 0) ? (byte)(96 | bTmp) : (byte)PlayerId.PLAYER_NONE;
                         qNode >>= 2;
                     }
                 }

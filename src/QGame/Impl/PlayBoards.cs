@@ -139,7 +139,7 @@ namespace QGame.Impl
                 {
                     for (int c = 0; c < PlayBoard.col_max; c++)
                     {
-                        if ((int)getMarkFromBoards(layer, r, c) != 32)
+                        if (getMarkFromBoards(layer, r, c) != (byte)PlayerId.PLAYER_NONE)
                         {
                             nCnt++;
                         }
@@ -162,7 +162,7 @@ namespace QGame.Impl
             {
                 for (int c = 0; c < PlayBoard.col_max; c++)
                 {
-                    if (getMarkFromBoards(layer_, r, c) != 32)
+                    if (getMarkFromBoards(layer_, r, c) != (byte)PlayerId.PLAYER_NONE)
                     {
                         nCnt++;
                     }
@@ -379,7 +379,7 @@ namespace QGame.Impl
         {
             if (c_ != 0 && c_ != (PlayBoard.col_max - 1))
             {
-                return 32;
+                return (byte)PlayerId.PLAYER_NONE;
             }
 
             switch (layer_)
@@ -443,7 +443,7 @@ namespace QGame.Impl
                         return boards[1][PlayBoard.col_max - deep_, r_];
                     }
                 default:
-                    return 32;
+                    return (byte)PlayerId.PLAYER_NONE;
             }
         }
 
@@ -456,7 +456,7 @@ namespace QGame.Impl
         {
             if (r_ != 0 && r_ != (PlayBoard.row_max - 1))
             {
-                return 32;
+                return (byte)PlayerId.PLAYER_NONE;
             }
 
             switch (layer_)
@@ -520,7 +520,7 @@ namespace QGame.Impl
                                          PlayBoard.col_max - c_ - 1];
                     }
                 default:
-                    return 32;
+                    return (byte)PlayerId.PLAYER_NONE;
             }
         }
 

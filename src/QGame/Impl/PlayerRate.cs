@@ -173,7 +173,7 @@ namespace QGame.Impl
                 // sum.
                 if (this.entite_max_size > 0 && this.results[this.entite_max_size - 1].Counted > 0)
                 {
-                    return 10000;
+                    return (int)GameConst.RATE_INF;
                 }
                 else
                 {
@@ -183,7 +183,7 @@ namespace QGame.Impl
                     // digit, so 12 of size 1 rate the same as 1 of size 2 plus 2 of size 1.
                     for (int i = 0; i < this.results.Count; ++i)
                     {
-                        int pow = (int)Math.Pow((double)10, (double)i);
+                        int pow = (int)Math.Pow((int)GameConst.WEIGHT_ENTITE_MULTIPLIER, i);
                         returnetValue += this.results[i].Counted * pow;
                     }
                 }

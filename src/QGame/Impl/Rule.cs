@@ -42,7 +42,7 @@ namespace QGame.Impl
             // must not be a cube corner.
             bool ret = (pos_.Row >= 0) && (pos_.Row < this.board.RowSize)
                 && (pos_.Col >= 0) && (pos_.Col < this.board.ColSize)     
-                && (pos_.Layer >= 0) && (pos_.Layer < 6)
+                && (pos_.Layer >= 0) && (pos_.Layer < PlayBoards.layer_max)
                 && (!this.isCornerPosition(pos_));
 
             // Layers 0 and 2 accept any cell that passed above. Layers 1 and 3 also accept edge
