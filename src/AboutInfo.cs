@@ -253,9 +253,7 @@ public class AboutInfo : MonoBehaviour {
                 // recorded as velocity. Velocity is kept in screen pixels per second.
                 if (Mathf.Abs(oneTouch.deltaPosition.x*1.5f) > CubeRotator.calculateDistanceFromScreen(1))
                 {
-                    double lenghtX = (double) oneTouch.deltaPosition.x;
-                    double time = (double) oneTouch.deltaTime;
-                    trackScrollVelocity =  (float)(lenghtX/time);
+                    trackScrollVelocity = oneTouch.deltaPosition.x / oneTouch.deltaTime;
                 }
             }
         }

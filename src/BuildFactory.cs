@@ -4,7 +4,6 @@ public class BuildFactory : MonoBehaviour {
 
 	void Start () {
 		// Touches the Factory singleton at start so it is created, and logs its version.
-		float retVal = Singleton<Quixo.Model.Factory>.Instance.VersionInfo;
-		Debug.Log(string.Format("Factory Version = {0}",retVal.ToString()));
+		Debug.Log(string.Format("Factory Version = {0}",Singleton<Quixo.Model.Factory>.Instance.VersionInfo));
 	}
 }

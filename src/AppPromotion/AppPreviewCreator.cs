@@ -36,8 +36,7 @@ namespace AppPromotion
 
         private static Byte[] getImageFromBase64String(string base64Data)
         {
-            string temp = base64Data.Replace("\n", string.Empty);
-            return Convert.FromBase64String(temp);
+            return Convert.FromBase64String(base64Data.Replace("\n", string.Empty));
         }
 
     }

@@ -217,9 +217,6 @@ namespace QGame.Impl
 		
 		private void addMarkToBoards(PlayerPosition pos_,PlayBoards boards_) 
 		{
-			int r_index_ = pos_.Row;
-			int c_index_ = pos_.Col;
-			
 			boards_.setMarkToBoards(pos_.Layer,pos_.Row,pos_.Col,(byte)pos_.Mark);
 			resetRates();
 			
@@ -230,10 +227,6 @@ namespace QGame.Impl
 		/// </summary>
 		private bool addNextToBoards(PlayerPosition pos_,PlayBoards boards_) 
 		{
-			int r_index_ = pos_.Row;
-			int c_index_ = pos_.Col;
-			PlayerId mark_ = pos_.Mark;
-			
 			PlayerId id_ = MarkOnPoz(pos_.Layer,pos_.Row,pos_.Col);
 			
 			if(id_ == PlayerId.PLAYER_NONE) {

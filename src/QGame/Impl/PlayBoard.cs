@@ -36,8 +36,7 @@ namespace QGame.Impl
 		#region Clone
 		public virtual object Clone()
 		{
-			PlayBoard clone = new PlayBoard(this);
-			return clone;
+			return new PlayBoard(this);
 		}
 		#endregion
 
@@ -146,15 +145,13 @@ namespace QGame.Impl
 		/// </summary>
 		public override string ToString()
 		{
-            char bVal;
 			StringBuilder sb = new StringBuilder();
             for (int i = 0; i < row_max; i++)
             {
                 sb.Append('|');
                 for (int j = 0; j < col_max; j++)
                 {
-                    bVal = (char)layout[i,j];
-                    sb.Append(bVal);
+                    sb.Append((char)layout[i,j]);
                     sb.Append('|');
                 }
                 sb.Append(Environment.NewLine);

@@ -35,8 +35,7 @@ namespace QGame.Impl
 
         public virtual object Clone()
         {
-            PlayBoards clone = new PlayBoards(this);
-			return clone;
+            return new PlayBoards(this);
         }
 		#endregion
 		

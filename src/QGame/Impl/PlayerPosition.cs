@@ -201,7 +201,7 @@ namespace QGame.Impl
         public static PlayerId OppositePlayer(PlayerId id_)
         {
             // Any id other than PLAYER_A, including PLAYER_NONE, maps to PLAYER_A.
-            return (PlayerId)((id_ == PlayerId.PLAYER_A) ? PlayerId.PLAYER_B : PlayerId.PLAYER_A);
+            return (id_ == PlayerId.PLAYER_A) ? PlayerId.PLAYER_B : PlayerId.PLAYER_A;
         }
 
         #region Fields

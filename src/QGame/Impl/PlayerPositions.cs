@@ -30,8 +30,7 @@ namespace QGame.Impl
 
         public virtual object Clone()
         {
-			PlayerPositions clone = new PlayerPositions(this);
-			return clone;
+			return new PlayerPositions(this);
         }
         #endregion
 

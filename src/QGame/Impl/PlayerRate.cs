@@ -55,8 +55,7 @@ namespace QGame.Impl
         // ICloneable
         public virtual Object Clone()
         {
-            PlayerRate p = new PlayerRate(this);
-            return p;
+            return new PlayerRate(this);
         }
 
         // IEquatable

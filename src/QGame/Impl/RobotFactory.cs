@@ -1,4 +1,3 @@
-using System;
 using QGame.Const;
 using QGame.Impl;
 using QGame.Interfaces;
@@ -10,7 +9,7 @@ namespace QGame.Impl
         // Creates AI player with level
         public static IRobotAppl CreateRobot(LevelAI level_)
         {
-            Object ret = null;
+            IRobotAppl ret = null;
             // Only AI_BEGINNER yields a robot; every other level returns null, so callers need a
             // null check.
             switch (level_)
@@ -23,7 +22,7 @@ namespace QGame.Impl
                     break;
             }
 
-            return ret as IRobotAppl;
+            return ret;
         }
     }
 }

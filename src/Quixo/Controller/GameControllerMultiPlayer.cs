@@ -983,15 +983,11 @@ namespace Quixo.Controller
                       // 4, exceeds the threshold. Slow drags release without inertia.
                       if (Mathf.Abs(Input.GetTouch(0).deltaPosition.x * 4.0f) > CubeRotator.calculateDistanceFromScreen(2))
                       {
-                        double temp1 = Input.GetTouch(0).deltaPosition.x;
-                        double temp2 = Input.GetTouch(0).deltaTime;
-                        trackCubeVelocity.x = (float) (temp1 / temp2);
+                        trackCubeVelocity.x = Input.GetTouch(0).deltaPosition.x / Input.GetTouch(0).deltaTime;
                       }
                       if (Mathf.Abs(Input.GetTouch(0).deltaPosition.y * 4.0f) > CubeRotator.calculateDistanceFromScreen(2))
                       {
-                        double temp1 = Input.GetTouch(0).deltaPosition.y;
-                        double temp2 = Input.GetTouch(0).deltaTime;
-                        trackCubeVelocity.y = (float) (temp1 / temp2);
+                        trackCubeVelocity.y = Input.GetTouch(0).deltaPosition.y / Input.GetTouch(0).deltaTime;
                       }
                     }
                   } 
@@ -1086,9 +1082,7 @@ namespace Quixo.Controller
         // in 0.02 s gives 100.
         if (Mathf.Abs(zAngle ) > 1f)
         {
-          double temp1 = zAngle;
-          double temp2 = Time.deltaTime;
-          trackCubeVelocity.z = (float) (temp1/temp2);
+          trackCubeVelocity.z = zAngle / Time.deltaTime;
         }
         
       }

@@ -320,14 +320,10 @@ namespace Quixo.Controller {
 								qController.get3dCubeTransform().Rotate(Vector3.right, objRotationRes.y, Space.World);	
 								
 								if (Mathf.Abs(Input.GetTouch(0).deltaPosition.x*4f)>CubeRotator.calculateDistanceFromScreen(2)) {
-									double deltaPosX		= Input.GetTouch(0).deltaPosition.x;
-									double deltaTime		= Input.GetTouch(0).deltaTime;
-									trackCubeVelocity.x	= (float)(deltaPosX/deltaTime);
+									trackCubeVelocity.x	= Input.GetTouch(0).deltaPosition.x / Input.GetTouch(0).deltaTime;
 								}
 								if (Mathf.Abs(Input.GetTouch(0).deltaPosition.y*4f)>CubeRotator.calculateDistanceFromScreen(2)) {
-									double deltaPosY		= Input.GetTouch(0).deltaPosition.y;
-									double deltaTime		= Input.GetTouch(0).deltaTime;
-									trackCubeVelocity.y	= (float)(deltaPosY/deltaTime);
+									trackCubeVelocity.y	= Input.GetTouch(0).deltaPosition.y / Input.GetTouch(0).deltaTime;
 								}
 							}
 						}
@@ -394,9 +390,7 @@ namespace Quixo.Controller {
 					
 					// For inertial rotation move if angle is visible
 					if(Mathf.Abs(angle) > 1) {
-						double angleDod							= angle;
-						double deltaTime						= Time.deltaTime;
-						trackCubeVelocity.z						= (float)(angleDod/deltaTime);	
+						trackCubeVelocity.z						= angle / Time.deltaTime;
 					}
 				}
 			}

@@ -107,8 +107,7 @@ namespace Quixo.Model
 
     public virtual object Clone()
     {
-      Cube result = new Cube(this);
-      return result;
+      return new Cube(this);
     }
 
     public override bool Equals(object obj_)

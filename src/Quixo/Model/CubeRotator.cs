@@ -128,9 +128,9 @@ namespace Quixo.Model
 			float distance = 0;
 			float dpi = Screen.dpi;
 			if(dpi > 0) {
-				distance = dpi * (float)distance_mm/25.4f; 
+				distance = dpi * distance_mm/25.4f; 
 			} else {
-				distance = 160 * (float)distance_mm/25.4f; 
+				distance = 160 * distance_mm/25.4f; 
 			}
 			return distance;
 		}

@@ -337,17 +337,11 @@ namespace Quixo.Model {
 		private void loadManualTextures() {
 			manualTextures = new List<Texture2D>();
 			
-			string backgroundFileName1 = "IXSAVEX/ManualImages/manImg_1";		
-			Texture2D background1 = Resources.Load<Texture2D>(backgroundFileName1);
-			manualTextures.Add(background1);
+			manualTextures.Add(Resources.Load<Texture2D>("IXSAVEX/ManualImages/manImg_1"));
 			
-			string backgroundFileName2 = "IXSAVEX/ManualImages/manImg_2";		
-			Texture2D background2 = Resources.Load<Texture2D>(backgroundFileName2);
-			manualTextures.Add(background2);
+			manualTextures.Add(Resources.Load<Texture2D>("IXSAVEX/ManualImages/manImg_2"));
 			
-			string backgroundFileName3 = "IXSAVEX/ManualImages/manImg_3";		
-			Texture2D background3 = Resources.Load<Texture2D>(backgroundFileName3);
-			manualTextures.Add(background3);
+			manualTextures.Add(Resources.Load<Texture2D>("IXSAVEX/ManualImages/manImg_3"));
 			
 		}
 	}   

@@ -35,19 +35,19 @@ namespace Quixo.Model
 		{
 						switch (cubePos.layer) {
 						case 0:
-								return (new Vector3 ((float)cubePos.row, (float)cubePos.column, 0f));
+								return (new Vector3 (cubePos.row, cubePos.column, 0f));
 						case 1:
-								return (new Vector3 ((float)cubePos.row, 4f, (float)cubePos.column));
+								return (new Vector3 (cubePos.row, 4f, cubePos.column));
 						case 2:
-								return (new Vector3 ((float)cubePos.row, (float)(4 - cubePos.column), 4f));
+								return (new Vector3 (cubePos.row, 4 - cubePos.column, 4f));
 						case 3:
-								return (new Vector3 ((float)cubePos.row, 0f, (float)(4 - cubePos.column)));
+								return (new Vector3 (cubePos.row, 0f, 4 - cubePos.column));
 						case 4:
-								return (new Vector3 (0f, (float)cubePos.column, (float)(4 - cubePos.row)));
+								return (new Vector3 (0f, cubePos.column, 4 - cubePos.row));
 						case 5:
-								return (new Vector3 (4f, (float)cubePos.column, (float)cubePos.row));
+								return (new Vector3 (4f, cubePos.column, cubePos.row));
 						}
-						return (new Vector3 ((float)cubePos.row, (float)cubePos.column, 0f));
+						return (new Vector3 (cubePos.row, cubePos.column, 0f));
 		}
 
 		public static bool areStonesOnSameLayer (Vector3 stoneA, Vector3 stoneB, out int layer)
