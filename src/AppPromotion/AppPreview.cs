@@ -12,9 +12,9 @@ namespace AppPromotion
         public string Title = string.Empty;
         public string ProductId = string.Empty;
 
-        public AppPreview(string titl)
+        public AppPreview(string title)
         {
-            Title = titl;
+            Title = title;
         }
     }
 }

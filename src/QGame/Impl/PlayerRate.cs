@@ -167,7 +167,7 @@ namespace QGame.Impl
         {
             get
             {
-                int returnetValue = 0;
+                int returnedValue = 0;
                 // Any entite of the maximum size yields a fixed 10000 and skips the positional
                 // sum.
                 if (this.entite_max_size > 0 && this.results[this.entite_max_size - 1].Counted > 0)
@@ -183,11 +183,11 @@ namespace QGame.Impl
                     for (int i = 0; i < this.results.Count; ++i)
                     {
                         int pow = (int)Math.Pow((int)GameConst.WEIGHT_ENTITE_MULTIPLIER, i);
-                        returnetValue += this.results[i].Counted * pow;
+                        returnedValue += this.results[i].Counted * pow;
                     }
                 }
 
-                return returnetValue;
+                return returnedValue;
             }
         }
 

@@ -57,7 +57,7 @@ namespace Quixo.Controller {
 		bool						isInterstitialTime;
 		LevelAI						level;
 
-		int							llayer							= 1;
+		int							lastMoveLayer							= 1;
 
 		void Start() {
 			Chartboost.didFailToLoadInterstitial	+= didFailToLoadInterstitial;
@@ -605,7 +605,7 @@ namespace Quixo.Controller {
 			
 			// Implementation of events after Player selected stone in active view. 
 			int	selectedLayer				= playerMovePos.Layer + 1; //Player select stone on layer.
-			this.llayer						= selectedLayer;
+			this.lastMoveLayer						= selectedLayer;
 			bool isCornerEdge				= PlayerPosition.IsEdge(playerMovePos.Row, playerMovePos.Col);
 			resetCubeActivity(); // Reset Activity 
 			qController.switchPlayer(); // Switch Player AI
@@ -652,7 +652,7 @@ namespace Quixo.Controller {
 			
 			// Implementation of events after AI selected stone in active view. 
 			int	selectedLayer			= p.Layer + 1; //AI select stone on layer.
-			this.llayer					= selectedLayer;
+			this.lastMoveLayer					= selectedLayer;
 			bool isCornerEdge			= PlayerPosition.IsEdge(p.Row, p.Col);
 			resetCubeActivity();	// Restart Move Activity
 			qController.switchPlayer(); // Switch Player from AI to Player
