@@ -20,7 +20,7 @@ public class BackToMenu : MonoBehaviour {
 		if (guiSkin)
 			GUI.skin = guiSkin;
 
-		if (GUI.Button(new Rect(0.875f*width + 0,0.9f*height,0.1f*width,0.075f*height), "Back")) {
+		if (GUI.Button(new Rect(0.875f*width,0.9f*height,0.1f*width,0.075f*height), "Back")) {
 			Application.LoadLevel("MainMenu");
 		}
 
